@@ -38,7 +38,7 @@ namespace Ralvelio.Security
 		//重新初始化索引
 		public void ResetIndex()
 		{
-			
+			this.reflectionIndex=0;
 		}
 
 		
