@@ -21,6 +21,7 @@ namespace Ralvelio.Registry
 				key.DeleteSubKeyTree(strSubKeyTree);
 				key.Close();
 			}
+			else throw new Exception("没有访问注册表的权限!");
 		}
 		public void DeleteSubKey(string strbasekey,string strSubKey)
 		{
@@ -32,6 +33,7 @@ namespace Ralvelio.Registry
 				key.DeleteSubKey(strSubKey,false);
 				key.Close();
 			}
+			else throw new Exception("没有访问注册表的权限!");
 		}
 		public void CreateSubKey(string strbasekey,string strSubKey)
 		{
@@ -43,6 +45,7 @@ namespace Ralvelio.Registry
 				if(key.CreateSubKey(strSubKey)==null) throw new Exception("无法创建指定的子键!");
 				key.Close();
 			}
+			else throw new Exception("没有访问注册表的权限!");
 		}
 		public void SetValue(string strbasekey,string strSubKey,string strname,object newkeyvalue)
 		{
@@ -54,6 +57,7 @@ namespace Ralvelio.Registry
 				key.OpenSubKey(strSubKey,true).SetValue(strname,newkeyvalue);
 				key.Close();
 			}
+			else throw new Exception("没有访问注册表的权限!");
 		}
 		public string[] GetSubKeyNames(string strbasekey,string strSubKey)//得到子键名数组
 		{
@@ -104,6 +108,7 @@ namespace Ralvelio.Registry
 				}
 				if(rkey==null)throw new Exception("指定的主键不存在!");
 			}
+			else throw new Exception("没有访问注册表的权限!");
 			return rkey;
 		}
 	    // 判断是否有访问注册表的权限

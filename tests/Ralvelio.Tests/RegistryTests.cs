@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Security.Principal;
+using System.Threading;
 using Ralvelio.Registry;
 using Xunit;
 
@@ -61,6 +63,23 @@ namespace RalvelioTests
 			Assert.Throws<Exception>(()=>reg.SetValue("CurrentUser",key+@"\Missing","Name","text"));
 			Assert.Throws<Exception>(()=>reg.GetValue("CurrentUser",key+@"\Missing","Name"));
 			Assert.Throws<Exception>(()=>reg.DeleteSubKey("CurrentUser",key+@"\Missing"));
+		}
+
+		[Fact]
+		public void WithoutAdministratorRightsEachCallThrows()
+		{
+			reg.CreateSubKey("CurrentUser",key);
+			IPrincipal admin=Thread.CurrentPrincipal;
+			Thread.CurrentPrincipal=new WindowsPrincipal(new WindowsIdentity("nobody"));
+			try
+			{
+				foreach(Action call in new Action[]{()=>reg.CreateSubKey("CurrentUser",key+@"\Child"),()=>reg.SetValue("CurrentUser",key,"Name","text"),()=>reg.DeleteSubKey("CurrentUser",key),()=>reg.DeleteSubKeyTree("CurrentUser",key),()=>reg.GetValue("CurrentUser",key,"Name")})
+					Assert.Equal("没有访问注册表的权限!",Assert.Throws<Exception>(call).Message);
+			}
+			finally
+			{
+				Thread.CurrentPrincipal=admin;
+			}
 		}
 
 		[Fact]
