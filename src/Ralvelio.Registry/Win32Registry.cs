@@ -1,5 +1,4 @@
 using System;
-using System.Security.Permissions;
 using Microsoft.Win32;
 
 
@@ -15,7 +14,7 @@ namespace Ralvelio.Registry
 		{
 			if(haveRight(strbasekey))
 			{
-				Microsoft.Win32.RegistryKey key;
+				RegistryKey key;
 				key=basekey(strbasekey);
 				if(key.OpenSubKey(strSubKeyTree,true)==null) throw new Exception("指定的子键目录不存在!");
 				key.DeleteSubKeyTree(strSubKeyTree);
@@ -39,7 +38,7 @@ namespace Ralvelio.Registry
 		{
 			if(haveRight(strbasekey))
 			{
-				Microsoft.Win32.RegistryKey key;
+				RegistryKey key;
 				key=basekey(strbasekey);
 				if(key.OpenSubKey(strSubKey,true)!=null) throw new Exception("指定的子键已存在!");
 				if(key.CreateSubKey(strSubKey)==null) throw new Exception("无法创建指定的子键!");
@@ -114,12 +113,11 @@ namespace Ralvelio.Registry
 	    // 判断是否有访问注册表的权限
 		private bool haveRight(string strbasekey)
 		{
-			System.AppDomain domain = System.AppDomain.CurrentDomain;
-			domain.SetPrincipalPolicy(System.Security.Principal.PrincipalPolicy.WindowsPrincipal);
+			System.AppDomain.CurrentDomain.SetPrincipalPolicy(System.Security.Principal.PrincipalPolicy.WindowsPrincipal);
 			System.Security.Principal.WindowsPrincipal principal 
 				=  System.Threading.Thread.CurrentPrincipal as System.Security.Principal.WindowsPrincipal;
 			if(principal.IsInRole(@"BUILTIN\Administrators"))
-				if(principal.Identity.IsAuthenticated.Equals(true))return true;
+				if(principal.Identity.IsAuthenticated)return true;
 			return false;
 		} 
 	}
